@@ -55,9 +55,7 @@ public class Cubes1 : MonoBehaviour
     void Start()
     {
         cubes.Add(this);
-        // Random.Range with ints excludes the upper bound, so Range(0, 1) always gives 0 and
-        // leftToRight always starts false.
-        if (Random.Range(0, 1) == 0)
+        if (Random.Range(0, 2) == 0)
         {
             leftToRight = false;
         }

@@ -13,7 +13,7 @@ public class Greens : MonoBehaviour
     {
         g = this;
         // Float overloads: x from -5 to 5, pushed 50 to 100 units ahead.
-        transform.position = new Vector3(Random.Range(-5, 5), transform.position.y, transform.position.z + Random.Range(50,100));
+        transform.position = new Vector3(Random.Range(-5f, 5f), transform.position.y, transform.position.z + Random.Range(50f, 100f));
         start = transform.position;
     }
 
@@ -32,7 +32,7 @@ public class Greens : MonoBehaviour
         if (restart)
         {
             transform.position = start;
-            transform.position = new Vector3(Random.Range(-5, 5), transform.position.y, transform.position.z + Random.Range(50, 150));
+            transform.position = new Vector3(Random.Range(-5f, 5f), transform.position.y, transform.position.z + Random.Range(50f, 150f));
             restart = false;
         }
         
@@ -41,7 +41,7 @@ public class Greens : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Any trigger contact sends the pickup 50 to 1000 units further ahead and adds 10 points.
-        transform.position = new Vector3(Random.Range(-5, 5), transform.position.y, transform.position.z + Random.Range(50, 1000));
+        transform.position = new Vector3(Random.Range(-5f, 5f), transform.position.y, transform.position.z + Random.Range(50f, 1000f));
         Player1.score += 10;
     }
 }

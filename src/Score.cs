@@ -50,9 +50,7 @@ public class Score : MonoBehaviour
         GetComponentInChildren<Cubes1>().SelfReOrder();
         if (random)
         {
-            // Range(0, 1) always returns 0, so random becomes false after the first reorder and
-            // stays false.
-            if (Random.Range(0, 1) == 0)
+            if (Random.Range(0, 2) == 0)
             {
                 random = false;
             }

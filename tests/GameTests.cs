@@ -218,4 +218,35 @@ public class GameTests
         Assert.NotEqual(player, At(g.player));
         Assert.NotEqual(block, Block(g, 0).position);
     }
+
+    // Over this many blocks, rows and placements, a false failure is vanishingly rare.
+    [Fact]
+    public void RandomDrawsGiveEveryResult()
+    {
+        HashSet<int> directions = new HashSet<int>();
+        bool keepsSliding = false;
+        float right = -5;
+        for (int launch = 0; launch < 4; launch++)
+        {
+            Game g = Launch();
+            float[] before = g.rows.Select((r, i) => Block(g, i).position.x).ToArray();
+            g.Command("wait 1");
+            for (int i = 0; i < g.rows.Length; i++)
+            {
+                directions.Add(Math.Sign(Block(g, i).position.x - before[i]));
+                g.rows[i].reOrder(0);
+                keepsSliding |= g.rows[i].random;
+            }
+            for (int k = 0; k < 50; k++)
+            {
+                Greens.restart = true;
+                g.Command("wait 1");
+                right = Math.Max(right, g.pickup.transform.position.x);
+            }
+        }
+        Assert.Contains(1, directions);
+        Assert.Contains(-1, directions);
+        Assert.True(keepsSliding);
+        Assert.True(right > 4);
+    }
 }
