@@ -25,6 +25,7 @@ public class Game
     public readonly Text score = new Text(), welcome = new Text(), tryAgain = new Text();
     readonly List<GameObject> objects = new List<GameObject>();
     readonly HashSet<Collider> touching = new HashSet<Collider>();
+    readonly List<Collider> colliders; // every collider but the player's; the scene doesn't change once built
 
     public Game()
     {
@@ -51,6 +52,7 @@ public class Game
         }
         pickup = Box("Pickup", new Vector3(0, 1, 0), new Vector3(1, 1, 1), true);
         pickup.AddComponent<Greens>();
+        colliders = objects.Select(o => o.GetComponent<Collider>()).Where(c => c != null && c.gameObject != player).ToList();
         Send("Start");
     }
 
@@ -95,7 +97,6 @@ public class Game
         Input.touches = touches;
         Send("Update");
         Rigidbody rb = player.GetComponent<Rigidbody>();
-        List<Collider> colliders = objects.Select(o => o.GetComponent<Collider>()).Where(c => c != null && c.gameObject != player).ToList();
         if (rb.constraints == RigidbodyConstraints.FreezeAll)
         {
             rb.velocity = new Vector3(0, 0, 0);
