@@ -20,7 +20,7 @@ public class Greens : MonoBehaviour
     public static void newloc(float x)
     {
         // Moves the pickup forward so it lands 2.5 units past the block's z.
-        g.transform.Translate(0,0,2.5f - x);
+        g.transform.Translate(0,0,2.5f - x, Space.World);
     }
 
     // Update is called once per frame

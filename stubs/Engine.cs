@@ -25,12 +25,20 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
         // a * b turns by b, then by a.
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
             a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
             a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        // Turns v by q.
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            Vector3 u = new Vector3(q.x, q.y, q.z), t = Cross(u, v) * 2;
+            return v + t * q.w + Cross(u, t);
+        }
+        static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         internal static Quaternion Turn(float degrees, float x, float y, float z)
         {
             double half = degrees * System.Math.PI / 360;
@@ -39,7 +47,7 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World }
+    public enum Space { World, Self }
 
     public enum RigidbodyConstraints { None, FreezeRotation, FreezeAll }
 
@@ -95,7 +103,7 @@ namespace UnityEngine
         Vector3 offset; // from the parent's position, so a child moves with its parent
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localScale = new Vector3(1, 1, 1);
-        public Quaternion rotation = new Quaternion(0, 0, 0, 1);
+        public Quaternion rotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -125,8 +133,9 @@ namespace UnityEngine
             }
         }
 
-        // Moves along the world axes.
-        public void Translate(float x, float y, float z) => position += new Vector3(x, y, z);
+        // Moves along the object's own axes, or along the world axes.
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) =>
+            position += relativeTo == Space.World ? new Vector3(x, y, z) : rotation * new Vector3(x, y, z);
 
         // Turns about the world axes: z, then x, then y.
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) =>

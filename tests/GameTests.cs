@@ -146,11 +146,12 @@ public class GameTests
         Game g = Launch();
         Still(g);
         Transform pickup = g.pickup.transform;
+        g.Command("wait 90");
         Quaternion turn = pickup.rotation;
         Place(pickup, 0, 4.6f);
         g.Command("wait 2");
         Assert.NotEqual(turn, pickup.rotation);
-        Assert.Equal(7.5, pickup.position.z, 0.001);
+        Assert.Equal(new Vector3(0, 1, 7.5f), pickup.position);
         Place(pickup, 0, 3);
         g.Command("tap");
         g.Command("wait 40");
