@@ -77,10 +77,9 @@ public class Player1 : MonoBehaviour
                     intro.enabled = false;
                     TryAgain.text = "";
                 }
-                // Forward speed is scaled by deltaTime, so the frame rate affects the actual
-                // forward speed.
+                // Forward speed is 5 units a second for each unit of Speed, whatever the frame rate.
                 rb.velocity = new Vector3(rb.velocity.x,
-                rb.velocity.y, Speed * Time.deltaTime * 300);
+                rb.velocity.y, Speed * 5);
                 // Keeps the ground a fixed 42.3 units ahead of the player, so it never runs out.
                 Ground.transform.position = new Vector3(Ground.transform.position.x, Ground.transform.position.y,
                     transform.position.z + 42.3f);

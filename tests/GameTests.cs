@@ -74,6 +74,9 @@ public class GameTests
         g.Command("wait 47");
         Assert.Equal(4, At(g.player).z, 0.001);
         Assert.Equal(42.3 - 5 / 60.0, At(g.ground).z - At(g.player).z, 0.001);
+        Time.deltaTime = 1f / 30;
+        g.Command("wait 1");
+        Assert.Equal(5, g.player.GetComponent<Rigidbody>().velocity.z, 0.001);
     }
 
     [Fact]
