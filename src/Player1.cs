@@ -129,7 +129,7 @@ public class Player1 : MonoBehaviour
         canMove = false;
         rb.constraints = RigidbodyConstraints.FreezeAll;
         transform.position = startPos;
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         rb.velocity = new Vector3(0, 0, 0);
         TryAgain.text = "";
         Welcome.text = "Tap To Start!";
