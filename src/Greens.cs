@@ -17,10 +17,10 @@ public class Greens : MonoBehaviour
         start = transform.position;
     }
 
-    public static void newloc(float x)
+    public static void newloc(float zOffset)
     {
         // Moves the pickup forward so it lands 2.5 units past the block's z.
-        g.transform.Translate(0,0,2.5f - x, Space.World);
+        g.transform.Translate(0,0,2.5f - zOffset, Space.World);
     }
 
     // Update is called once per frame
